@@ -213,19 +213,26 @@ namespace DSCAlarmPanel
             }
 
             if(!error)
-                foreach(char c in txtKeys.Text)
+                try
                 {
-                    if (c == ',')
-                        Thread.Sleep(500);
-                    else
+                    foreach(char c in txtKeys.Text)
                     {
-                        // The same command object is reused for each key. Its key is changed
-                        // before each send.
-                        kpc.KeyData = Key.fromAsciiChar(c);
+                        if (c == ',')
+                            Thread.Sleep(500);
+                        else
+                        {
+                            // The same command object is reused for each key. Its key is changed
+                            // before each send.
+                            kpc.KeyData = Key.fromAsciiChar(c);
 
-                        this.writeObservable.OnNext(kpc);
-                        this.writeObservable.OnNext(kpcEnd);
+                            this.writeObservable.OnNext(kpc);
+                            this.writeObservable.OnNext(kpcEnd);
+                        }
                     }
+                }
+                catch(Exception ex)
+                {
+                    AddToLog("Error", "Problem sending keys. " + ex.Message);
                 }
         }
 
@@ -272,29 +279,51 @@ namespace DSCAlarmPanel
 
         private void Button_Fire_Click(object sender, RoutedEventArgs e)
         {
-            this.writeObservable.OnNext(new TriggerPanicAlarmCommand(TriggerPanicAlarmCommand.PanicAlarmType.FIRE));
+            try
+            {
+                this.writeObservable.OnNext(new TriggerPanicAlarmCommand(TriggerPanicAlarmCommand.PanicAlarmType.FIRE));
+            }
+            catch(Exception ex)
+            {
+                AddToLog("Error", "Problem sending fire alarm. " + ex.Message);
+            }
         }
 
         private void Button_Ambulance_Click(object sender, RoutedEventArgs e)
         {
-            this.writeObservable.OnNext(new TriggerPanicAlarmCommand(TriggerPanicAlarmCommand.PanicAlarmType.AMBULANCE));
+            try
+            {
+                this.writeObservable.OnNext(new TriggerPanicAlarmCommand(TriggerPanicAlarmCommand.PanicAlarmType.AMBULANCE));
+            }
+            catch(Exception ex)
+            {
+                AddToLog("Error", "Problem sending ambulance alarm. " + ex.Message);
+            }
         }
 
         private void Button_Panic_Click(object sender, RoutedEventArgs e)
         {
-            this.writeObservable.OnNext(new TriggerPanicAlarmCommand(TriggerPanicAlarmCommand.PanicAlarmType.PANIC));
+            try
+            {
+                this.writeObservable.OnNext(new TriggerPanicAlarmCommand(TriggerPanicAlarmCommand.PanicAlarmType.PANIC));
+            }
+            catch(Exception ex)
+            {
+                AddToLog("Error", "Problem sending panic alarm. " + ex.Message);
+            }
         }
         #endregion
 
         #region Helper Methods
         /// <summary>
         /// Can be called from the serial thread of the observers. Only the list box update is
-        /// marshalled to the UI thread. The file write runs on the calling thread.
+        /// marshalled to the UI thread. The file write runs on the calling thread, under a lock.
         /// </summary>
         public void AddToLog(string source, string message)
         {
             if(this.commands != null)
-                commands.WriteLine("[{1:s}] {0}: {2}", source, DateTime.Now, message);
+                lock (this.commands)
+                    commands.WriteLine("[{1:s}] {0}: {2}", source, DateTime.Now, message);
             
             this.Dispatcher.Invoke(() =>
             {
@@ -716,10 +745,13 @@ namespace DSCAlarmPanel
                                         // and the code is still sent.
                                         int.TryParse(this.m_form.txtPartition.Text, out int partition);
                                         // Answers the panel's code request with the code from
-                                        // txtCode. Any failure is silently ignored.
+                                        // txtCode. A failure is logged.
                                         this.m_form.writeObservable.OnNext(new CodeSendCommand(partition, m_form.txtCode.Text));
                                     }
-                                    catch { }
+                                    catch(Exception ex)
+                                    {
+                                        this.m_form.AddToLog("Error", "Problem sending code. " + ex.Message);
+                                    }
                                 }
                             );
                         break;
