@@ -398,7 +398,7 @@ namespace DSCAlarmPanel
                         if (((BroadcastLabelsCommand)value).LabelCode == 151)
                         {
                             int index;
-                            String zoneText;
+                            String labelText;
                             // Zone labels are laid out in a grid four columns wide: x = 300 + 120
                             // * (index % 4), y = 10 + 50 * (index / 4). For example, index 5 goes
                             // at (420, 60).
@@ -406,16 +406,16 @@ namespace DSCAlarmPanel
                             {
                                 // The first 8 zones are always created. After that, building stops
                                 // at the first zone label of 10 characters or fewer.
-                                if ((zoneText = this.m_form.labels.GetZoneLabel(index + 1)).Length <= 10 && index >= 8)
+                                if ((labelText = this.m_form.labels.GetZoneLabel(index + 1)).Length <= 10 && index >= 8)
                                     break;
 
                                 this.m_form.Dispatcher.Invoke(
                                     () => {
-                                        // The lambda captures index and zoneText, but Invoke runs
+                                        // The lambda captures index and labelText, but Invoke runs
                                         // it at once, so the values still match this loop pass.
                                         Label zoneLabel = new Label
                                         {
-                                            Content = zoneText.Substring(0, Math.Min(16, zoneText.Length)) + "\n" + zoneText.Substring(Math.Min(16, zoneText.Length)),
+                                            Content = labelText.Substring(0, Math.Min(16, labelText.Length)) + "\n" + labelText.Substring(Math.Min(16, labelText.Length)),
                                             Height = 40,
                                             Width = 110,
                                             VerticalAlignment = VerticalAlignment.Top, 
@@ -437,14 +437,14 @@ namespace DSCAlarmPanel
                             // and partition 1 goes at column 0, row 3.
                             int offset = (index + 3) / 4 * 4;
                             for (index = 0; index < 8; index++ ) //update to partitions
-                                if ((zoneText = this.m_form.labels.GetPartitionLabel(index + 1)).Length <= 11 && index != 0)
+                                if ((labelText = this.m_form.labels.GetPartitionLabel(index + 1)).Length <= 11 && index != 0)
                                     break;
                                 else
                                     this.m_form.Dispatcher.Invoke(
                                         () => {
-                                            Label zoneLabel = new Label
+                                            Label partitionLabel = new Label
                                             {
-                                                Content = zoneText.Substring(0, Math.Min(16, zoneText.Length)) + "\n" + zoneText.Substring(Math.Min(16, zoneText.Length)),
+                                                Content = labelText.Substring(0, Math.Min(16, labelText.Length)) + "\n" + labelText.Substring(Math.Min(16, labelText.Length)),
                                                 Height = 40,
                                                 Width = 110,
                                                 VerticalAlignment = VerticalAlignment.Top,
@@ -455,8 +455,8 @@ namespace DSCAlarmPanel
                                                 BorderThickness = new Thickness(1),
                                                 FontFamily = new System.Windows.Media.FontFamily("Consolas")
                                             };
-                                            this.m_form.partitions[index] = zoneLabel;
-                                            this.m_form.grid.Children.Add(zoneLabel);
+                                            this.m_form.partitions[index] = partitionLabel;
+                                            this.m_form.grid.Children.Add(partitionLabel);
                                         }
                                     );
 
